@@ -27,6 +27,9 @@ namespace Zenbedex.Calvolor.WPF.UI
 			ValueGreen.ValueChanged += NumValue_ValueChanged;
 			ValueBlue.ValueChanged += NumValue_ValueChanged;
 			ValueAlpha.ValueChanged += NumValue_ValueChanged;
+
+			// The panel raises nothing while it loads, so its starting colour is shown here once.
+			ColorPanel_ColorChanged(colorPanel, new ColorChangeEventArgs(colorPanel.SelectedColor));
 		}
 
         [Bindable(true), Category("Appearance"), Browsable(true)]
