@@ -79,12 +79,12 @@ namespace Zenbedex.Calvolor.WPF.UI
             set
             {
                 // Equal values raise nothing. The ProgressBar coerces the stored value into
-                // Minimum..Maximum.
+                // Minimum..Maximum, so the coerced value is reported, and only when it changed.
                 if (BackProgress.Value != value)
                 {
                     double oldVal = BackProgress.Value;
                     BackProgress.Value = value;
-                    OnValueChanged(oldVal, value);
+                    if (BackProgress.Value != oldVal) OnValueChanged(oldVal, BackProgress.Value);
                 }
             }
         }
