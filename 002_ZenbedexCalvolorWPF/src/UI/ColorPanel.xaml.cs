@@ -317,14 +317,14 @@ namespace Zenbedex.Calvolor.WPF.UI
         /// </summary>
         private void UpdateHueSelector()
         {
-            // compute y axis length
-            double ratio = (m_Hsv.H) / 360.0;
-            double y = HueBorder.ActualHeight * ratio;
-
             double borderWidth = HueBorder.BorderThickness.Top + HueBorder.BorderThickness.Bottom;
             double max = HueBorder.ActualHeight - borderWidth;
 
-            UpdateHue(max, HueBorder.ActualHeight - y);
+            // compute y axis length on the same track that MouseMove and UpdateHue use
+            double ratio = (m_Hsv.H) / 360.0;
+            double y = max * ratio;
+
+            UpdateHue(max, max - y);
             Canvas.SetTop(HueHandle, (y - (HueHandle.ActualHeight / 2)));
         }
         #endregion Hue
