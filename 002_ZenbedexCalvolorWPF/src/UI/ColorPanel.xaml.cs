@@ -178,7 +178,7 @@ namespace Zenbedex.Calvolor.WPF.UI
             HueBorder.CaptureMouse();
         }
 
-        private void HueBorder_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void HueBorder_MouseLeftButtonUp(object sender, MouseEventArgs e)
         {
             m_IsMouseOnHueSelector = false;
             HueBorder.ReleaseMouseCapture();
@@ -243,7 +243,7 @@ namespace Zenbedex.Calvolor.WPF.UI
             HsvCanvas.CaptureMouse();
         }
 
-        private void HsvCanvas_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void HsvCanvas_MouseLeftButtonUp(object sender, MouseEventArgs e)
         {
             m_IsMouseOnHsvSelector = false;
             HsvCanvas.ReleaseMouseCapture();
