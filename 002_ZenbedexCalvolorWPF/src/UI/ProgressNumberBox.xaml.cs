@@ -111,8 +111,8 @@ namespace Zenbedex.Calvolor.WPF.UI
 
         private void NumInput_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // The text is reloaded from Value on every show, which discards whatever Escape left
-            // behind.
+            // The text is reloaded from Value on every show, which discards text that did not
+            // parse.
             if (e.NewValue.Equals(true))
                 NumInput.Text = Value.ToString();
         }
@@ -161,7 +161,9 @@ namespace Zenbedex.Calvolor.WPF.UI
             }
             else if (e.Key.Equals(Key.Escape))
             {
-                // Hides without committing the typed text.
+                // Hides without committing the typed text: it is put back to Value first, since
+                // NumInput_LostFocus commits the text whenever the box later loses focus.
+                NumInput.Text = Value.ToString();
                 NumInput.Visibility = Visibility.Hidden;
                 e.Handled = true;
             }
