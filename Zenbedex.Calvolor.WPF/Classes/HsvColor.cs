@@ -34,7 +34,7 @@ namespace Zenbedex.Calvolor.WPF.Classes
         public HsvColor(Color rgb)
         {
             // The alpha of rgb is dropped.
-            HsvColor hsv = FromRGB((int)rgb.R, (int)rgb.G, (int)rgb.B);
+            HsvColor hsv = FromRGB(rgb.R, rgb.G, rgb.B);
             H = hsv.H;
             S = hsv.S;
             V = hsv.V;
@@ -71,7 +71,7 @@ namespace Zenbedex.Calvolor.WPF.Classes
         /// <param name="rgb">Color to convert.</param>
         public static HsvColor FromRGB(Color rgb)
         {
-            return FromRGB((int)rgb.R, (int)rgb.G, (int)rgb.B);
+            return FromRGB(rgb.R, rgb.G, rgb.B);
         }
 
         /// <summary>
@@ -82,7 +82,6 @@ namespace Zenbedex.Calvolor.WPF.Classes
         {
             double h = 0;
             double s = 0;
-            double v = 0;
 
             // save min value
             double min = Math.Min(Math.Min(r, g), b);
@@ -156,19 +155,19 @@ namespace Zenbedex.Calvolor.WPF.Classes
 
                 int i = (int)Math.Truncate(h);
                 double f = h - i;
-                double a = v * (1 - s);
-                double bb = v * (1 - (s * f));
-                double c = v * (1 - (s * (1 - f)));
+                double p = v * (1 - s);
+                double q = v * (1 - (s * f));
+                double t = v * (1 - (s * (1 - f)));
 
                 switch (i)
                 {
-                    case 0: r = v; g = c; b = a; break;
-                    case 1: r = bb; g = v; b = a; break;
-                    case 2: r = a; g = v; b = c; break;
-                    case 3: r = a; g = bb; b = v; break;
-                    case 4: r = c; g = a; b = v; break;
+                    case 0: r = v; g = t; b = p; break;
+                    case 1: r = q; g = v; b = p; break;
+                    case 2: r = p; g = v; b = t; break;
+                    case 3: r = p; g = q; b = v; break;
+                    case 4: r = t; g = p; b = v; break;
                     // Sector 5 (300..360) and any index outside 0..4 land here.
-                    default: r = v; g = a; b = bb; break;
+                    default: r = v; g = p; b = q; break;
                 }
             }
 
