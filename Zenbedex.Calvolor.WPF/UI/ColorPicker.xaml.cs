@@ -62,10 +62,10 @@ namespace Zenbedex.Calvolor.WPF.UI
 		{
 			this.m_IsEventSkip = true;
 
-			ValueRed.Value = Convert.ToDouble(e.NewColor.R);
-			ValueGreen.Value = Convert.ToDouble(e.NewColor.G);
-			ValueBlue.Value = Convert.ToDouble(e.NewColor.B);
-			ValueAlpha.Value = Convert.ToDouble(e.NewColor.A);
+			ValueRed.Value = e.NewColor.R;
+			ValueGreen.Value = e.NewColor.G;
+			ValueBlue.Value = e.NewColor.B;
+			ValueAlpha.Value = e.NewColor.A;
 
 			this.ColorHex.Text =
 				string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}",
