@@ -277,10 +277,10 @@ namespace Zenbedex.Calvolor.WPF.UI
             if (list == null) return;
             Border item = list.SelectedItem as Border;
             if (item == null) return;
-            SolidColorBrush color = item.Background as SolidColorBrush;
-            if (color != null)
+            SolidColorBrush brush = item.Background as SolidColorBrush;
+            if (brush != null)
             {
-                SetPickerRGB(color.Color);
+                SetPickerRGB(brush.Color);
 
             }
         }
@@ -451,25 +451,25 @@ namespace Zenbedex.Calvolor.WPF.UI
             {
                 // The setter only reads the brush. Values that are not a linear or radial
                 // gradient, including null, are ignored.
-                LinearGradientBrush GradientBrush = value as LinearGradientBrush;
-                if (GradientBrush != null)
+                LinearGradientBrush LinearBrush = value as LinearGradientBrush;
+                if (LinearBrush != null)
                 {
-                    SetFromGradientStops(GradientBrush.GradientStops);
+                    SetFromGradientStops(LinearBrush.GradientStops);
                     // The point comparison is exact, in the same relative units MakeBrush writes.
-                    if (GradientBrush.StartPoint.Equals(new Point(1, 0)) &&
-                        GradientBrush.EndPoint.Equals(new Point(0, 1)))
+                    if (LinearBrush.StartPoint.Equals(new Point(1, 0)) &&
+                        LinearBrush.EndPoint.Equals(new Point(0, 1)))
                     {
                         Linear3.IsChecked = true;
                     }
                     else
-                    if (GradientBrush.StartPoint.Equals(new Point(0, 0)) &&
-                        GradientBrush.EndPoint.Equals(new Point(1, 1)))
+                    if (LinearBrush.StartPoint.Equals(new Point(0, 0)) &&
+                        LinearBrush.EndPoint.Equals(new Point(1, 1)))
                     {
                         Linear2.IsChecked = true;
                     }
                     else
-                    if (GradientBrush.StartPoint.Equals(new Point(0, 0)) &&
-                        GradientBrush.EndPoint.Equals(new Point(1, 0)))
+                    if (LinearBrush.StartPoint.Equals(new Point(0, 0)) &&
+                        LinearBrush.EndPoint.Equals(new Point(1, 0)))
                     {
                         Linear1.IsChecked = true;
                     }
