@@ -294,13 +294,12 @@ namespace Zenbedex.Calvolor.WPF.UI
         private void UpdateHue(double max, double position)
         {
             // save new hue to object
-            Color color = new Color();
             if (position > max) position = max;
             double ratio = position / max;
 
             // convert to rgb and push update to UI
             HsvColor hsvH = new HsvColor(360.0 - (360.0 * ratio), 1.0, 1.0);
-            color = hsvH.ToRGB();
+            Color color = hsvH.ToRGB();
             color.A = 255;
             // The square's background is always the pure hue (S 1, V 1), and the saturation and
             // value overlays draw over it.
